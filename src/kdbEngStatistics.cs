@@ -7,9 +7,7 @@ using System.Drawing.Imaging;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using mm50SimpleList;
 using System.Data.SqlClient;
-using kdbsimple;
 
 namespace kdbPlg疾病管理一覧 {
     internal class kdbEngStatistics
