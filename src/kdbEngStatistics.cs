@@ -550,6 +550,10 @@ namespace kdbPlg疾病管理一覧 {
                     _tmpsql = _tmpsql + string.Format("select {0} as [年度]", mm50simple.mm40Database.sqlCString(dr[0]));
                 }
             }
+            else
+            {
+                _tmpsql = string.Format("select {0} as [年度] where 1 = 0", mm50simple.mm40Database.sqlCString(string.Empty));
+            }
             return _tmpsql;
         }
 

@@ -74,6 +74,11 @@ public class kdbEngStatisticsTests
         Assert.Equal(new object[] { "2022", "2023" }, new object[] { dt.Rows[0]["年度"], dt.Rows[1]["年度"] });
         Assert.Equal(25.1, dt.Rows[0]["BMI"]);
         Assert.Equal("○", dt.Rows[0]["高血圧症"]);
+
+        // Receipts not yet matched to any checkup: both views are empty, and so is the table.
+        shown = Show(Sample("KDB", "K002", "delete from [kdb_123456_d001_突合結果];"));
+        Assert.Equal("山田 太郎　男　63歳　1960-05-01", shown.Item1);
+        Assert.Equal(0, shown.Item2.Rows.Count);
     }
 
     [Fact]
