@@ -376,7 +376,6 @@ namespace kdbPlg疾病管理一覧 {
             List<string> list個人識別項目 = new List<string>();
 
             //個人識別項目
-            dt = null;
             string _tmpsql2 = string.Empty;
             _tmpsql2 = @"
             select
@@ -407,9 +406,8 @@ namespace kdbPlg疾病管理一覧 {
 
             //最新年度の健診データ番号から経年情報を個人識別項目をもとにKDB突合せ情報から取得
             string rNendou = this.mm健診年度.ToString("yyyy");
-            bool flag = this.blkdbNendochk(rNendou, t突合結果);
             string sql年度 = string.Empty;
-            if (flag)
+            if (this.blkdbNendochk(rNendou, t突合結果))
             {
                 sql年度 = @"
 			        group_unique as
@@ -946,7 +944,7 @@ namespace kdbPlg疾病管理一覧 {
             ";
             _tmpsql = _tmpsql.Replace("{table}", this.PrefixTableName);
 
-            DataTable dt = mm50simple.mm40Database.doSqlQuery(_tmpsql);
+            mm50simple.mm40Database.doSqlQuery(_tmpsql);
         }
 
         internal void AddAlterPrefixTableColumn2()
@@ -958,7 +956,7 @@ namespace kdbPlg疾病管理一覧 {
             ";
             _tmpsql = _tmpsql.Replace("{table}", this.PrefixTableName);
 
-            DataTable dt = mm50simple.mm40Database.doSqlQuery(_tmpsql);
+            mm50simple.mm40Database.doSqlQuery(_tmpsql);
         }
 
         private bool blkdbNendochk(string nendo, string t突合結果)
